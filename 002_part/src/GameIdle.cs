@@ -156,7 +156,8 @@ public class GameIdle : GameStateBase
 		
 		m_game.m_pitcher.transform.position = m_game.m_pitcherInitialPos ;
 		m_game.m_pitcher.transform.eulerAngles = m_game.m_pitcherInitialRot ;
-		if(!GameHandler.Instance.GameStats.TutorialPlayed)
+		// After the round has ended, the try-again hint set by Game.OnEnd stays.
+		if(!GameHandler.Instance.GameStats.TutorialPlayed && m_game.InGame)
 		{
 			m_game.SetTutorialState(Game.eTutorialState.eT_TAP_MSSG_TAP);
 		}

@@ -147,9 +147,10 @@ public class MenuLeaderboard : MenuBasePage
                 }
                 else
                 {
-                    // Fallback entry built from the Facebook user with rank 0; m_isDefaultUser
-                    // stays false, so its name is later Base64-decoded.
+                    // Fallback entry built from the Facebook user with rank 0; its plain name is
+                    // not Base64-decoded.
                     m_myScore = getDefaultUserDetails();
+                    m_isDefaultUser = true;
                 }
 
                 FacebookInterface.SharedInstance().getFriendsScore(delegate (object packedData) {

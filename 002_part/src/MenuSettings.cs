@@ -90,6 +90,7 @@ public class MenuSettings : MenuBasePage
 
 	public void OnRestorePurchase()
 	{
+		InappPurchaseInterface.SharedInstance().restorePurchases(RestoreSuccess, RestoreFailed);
 	}
 
 	
