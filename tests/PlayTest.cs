@@ -18,6 +18,7 @@ public abstract class PlayTest : IDisposable
 	{
 		PlayerPrefs.DeleteAll();
 		Prepare();
+		System.Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
 		FacebookInterface.s_instance = null;
 		InappPurchaseInterface.s_instance = null;
 		ServerInterface.s_offline = false;
