@@ -170,28 +170,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool m_enabled = true;
-
-		public bool enabled
-		{
-			get { return m_enabled; }
-			set
-			{
-				if (m_enabled == value)
-					return;
-				m_enabled = value;
-				if (gameObject != null && gameObject.m_inScene && gameObject.activeInHierarchy && this is MonoBehaviour)
-				{
-					if (value)
-						Engine.Enable(gameObject);
-					else if (m_enabledCalled)
-					{
-						m_enabledCalled = false;
-						Engine.Call(this, "OnDisable", null);
-					}
-				}
-			}
-		}
+		public bool enabled = true;
 	}
 
 	public class Coroutine
