@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return o != null; }
 
-		public override string ToString() { return name; }
-
 		public static void Destroy(Object obj)
 		{
 			if (obj != null)
@@ -118,8 +116,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : class { return m_components.OfType<T>().FirstOrDefault(); }
-
-		public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
 		public T[] GetComponentsInChildren<T>() where T : class
 		{
@@ -453,7 +449,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
