@@ -401,6 +401,8 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
 
+		public void DetachChildren() { foreach (Transform child in this) child.SetParent(null); }
+
 		public Vector3 position
 		{
 			get { return m_parent == null ? localPosition : m_parent.position + m_parent.TransformDirection(localPosition); }

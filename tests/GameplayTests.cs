@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -105,9 +106,12 @@ public class GameplayTests : PlayTest
 	[Fact]
 	public void LevelsLoopToTheHardStartPastTheLast()
 	{
+		AdsInterface.SharedInstance().m_levelTimings = new List<int> { 20 };
 		StartRound();
+		Assert.Equal(20, Stats.Timer);
 		GameManager manager = GameHandler.Instance.GameManager;
 		manager.LevelComplete();
+		Assert.Equal(10, Stats.Timer);
 		manager.LevelComplete();
 		Assert.Equal(2, Stats.LevelNo);
 		manager.LevelComplete();

@@ -21,6 +21,7 @@ public abstract class PlayTest : IDisposable
 		System.Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
 		FacebookInterface.s_instance = null;
 		InappPurchaseInterface.s_instance = null;
+		AdsInterface.SharedInstance().m_levelTimings = null;
 		ServerInterface.s_offline = false;
 		ServerInterface.s_bestScores.Clear();
 		MenuBasePage.m_gamePaused = false;

@@ -125,6 +125,7 @@ public class SharingTests : PlayTest
 		Assert.Equal("Global", Text("Primary"));
 		Assert.Equal("Friends", Text("Secondary"));
 		Assert.Equal(new[] { "1 player 90", "2 Ann 70", "0 Dave 0" }, Rows());
+		Assert.Equal(new[] { 0f, -40f, -80f }, Object.FindObjectsOfType<MenuLeaderboardEntry>().Select(e => e.transform.localPosition.y));
 
 		Run("click Leaderboard OnSecandryPressed", "wait 0.1");
 		Assert.Equal("Friends", Text("Primary"));

@@ -127,7 +127,7 @@ public class GameManager : MonoBehaviour
 
         // The timer comes from the ads service, indexed by the prefab's m_lvlNo minus one, so
         // m_lvlNo counts from 1. Otherwise the prefab's own m_time is used.
-        if (AdsInterface.SharedInstance() != null && AdsInterface.SharedInstance().m_levelTimings != null && GameHandler.Instance.GameStats.LevelNo <= AdsInterface.SharedInstance().m_levelTimings.Count)
+        if (AdsInterface.SharedInstance() != null && AdsInterface.SharedInstance().m_levelTimings != null && m_loadedLevel.m_lvlNo <= AdsInterface.SharedInstance().m_levelTimings.Count)
         {
             Debug.Log("Level_No Before Send: " + m_loadedLevel.name);
             GameHandler.Instance.GameStats.Timer = (float)AdsInterface.SharedInstance().m_levelTimings[m_loadedLevel.m_lvlNo - 1];

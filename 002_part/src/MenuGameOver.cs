@@ -261,9 +261,6 @@ public class MenuGameOver : MenuBasePage
         Flurry_Manager.SharedFlurryManager().LevelByGameOver();
         Flurry_Manager.SharedFlurryManager().TotalGamePlayedEvent();
 
-        Flurry_Manager.SharedFlurryManager().GamesPlayedEvent(false);
-        Flurry_Manager.SharedFlurryManager().GamesPlayedEvent();
-
 
         // Last score should be updated no matter what
 		GameHandler.Instance.GameStats.m_gameOverscoreLabel.text = GameHandler.Instance.GameStats.Score.ToString();

@@ -38,11 +38,11 @@ public class MenuLeaderboard : MenuBasePage
 		if (m_currentList == eLB_TYPE.LB_FRIENDS)
 		{
 			PopulateList(eLB_TYPE.LB_GLOBAL);
+            Flurry_Manager.SharedFlurryManager().GlobalLederBoaredTapEvent();
 		}
 		else
 		{
 			PopulateList(eLB_TYPE.LB_FRIENDS);
-            Flurry_Manager.SharedFlurryManager().GlobalLederBoaredTapEvent();
  }
 
 	}
@@ -87,8 +87,7 @@ public class MenuLeaderboard : MenuBasePage
 			m_message.text = "Connection error." ;
 			yield break;
 		}
-        // Without a session, the code logs in and fetches details before fetching scores; a failed
-        // details call leaves "Connecting..." on screen.
+        // Without a session, the code logs in and fetches details before fetching scores.
         if (FacebookInterface.SharedInstance().isSessionValid())
         {
           
@@ -109,6 +108,7 @@ public class MenuLeaderboard : MenuBasePage
 						}
 						else
 						{
+							m_message.text = "Could not login to Facebook.";
 						}
 					});
                 }
@@ -158,6 +158,7 @@ public class MenuLeaderboard : MenuBasePage
                     if (packedData == null)
                     {
                         message += "\nFriends Leadearboard failed to acquire.";
+                        m_message.text = message;
                     }
                     else
                     {
@@ -220,10 +221,11 @@ public class MenuLeaderboard : MenuBasePage
 	{
 		foreach(Transform child in m_grid.transform)
 		{
-			// Destroy is deferred to the end of the frame, so the old rows remain children until
-			// then; PopulateList repositions right after this call.
+			// Destroy is deferred to the end of the frame, so the old rows are detached below
+			// before PopulateList repositions.
 			Destroy(child.gameObject);
 		}
+		m_grid.transform.DetachChildren();
 
 		List<object> scoreList = null;
 
@@ -298,9 +300,9 @@ public class MenuLeaderboard : MenuBasePage
                     score = entry["score"].ToString();
                 }
 
-                // The tenth row (index 9) is skipped unless the player has already been found,
-                // leaving room for the player's own row appended below.
-                if (i != 9 || shouldAddPlayerScore == true)
+                // The tenth row (index 9) is skipped, leaving room for the player's own row appended
+                // below, unless the player has already been found or the list runs past ten rows.
+                if (i != 9 || shouldAddPlayerScore == true || scoreList.Count > 10)
 				{
 					GameObject menuEntryPrefab = NGUITools.AddChild(m_grid.gameObject, m_entryPrefab);
 					MenuLeaderboardEntry menulbEntry = menuEntryPrefab.GetComponent<MenuLeaderboardEntry>();
