@@ -261,7 +261,6 @@ public class MenuGameOver : MenuBasePage
         Flurry_Manager.SharedFlurryManager().LevelByGameOver();
         Flurry_Manager.SharedFlurryManager().TotalGamePlayedEvent();
 
-
         // Last score should be updated no matter what
 		GameHandler.Instance.GameStats.m_gameOverscoreLabel.text = GameHandler.Instance.GameStats.Score.ToString();
 
