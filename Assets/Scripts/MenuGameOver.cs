@@ -91,7 +91,7 @@ public class MenuGameOver : MenuBasePage
 	{
 		// Filled in by the leaderboard callback and read in the nested post callback, so the post
 		// must stay inside the leaderboard callback.
-		Dictionary<string, object> m_myScore = null;
+		Dictionary<string, object> myScore = null;
 
 		// Get current Leaderboard
 		ServerInterface.SharedInstance().getLeaderBoard(1, 10, delegate(ServerResponse serverResponse)
@@ -104,7 +104,7 @@ public class MenuGameOver : MenuBasePage
 				// Without a "myscore" entry, the local best score is used as the comparison value.
 				if (packedMessage.ContainsKey("myscore"))
 				{
-					m_myScore = packedMessage["myscore"] as Dictionary<string, object>;
+					myScore = packedMessage["myscore"] as Dictionary<string, object>;
 				}
 			}
 
@@ -120,11 +120,11 @@ public class MenuGameOver : MenuBasePage
 					int highestScoreSoFar = GameHandler.Instance.GameStats.HighestScore;
 
 					// Prefer what the server says
-					if (m_myScore != null)
+					if (myScore != null)
 					{
-						if (m_myScore["score"] != null)
+						if (myScore["score"] != null)
 						{
-							string sScore = m_myScore["score"].ToString();
+							string sScore = myScore["score"].ToString();
 							// This throws if the server's score is not a plain integer string.
 							highestScoreSoFar = int.Parse(sScore);
                             }
@@ -159,10 +159,10 @@ public class MenuGameOver : MenuBasePage
 	public System.Collections.IEnumerator ShareScore(int score)
 	{
 
-        ServerInterface serverIntentce = ServerInterface.SharedInstance();
-        yield return serverIntentce.StartCoroutine(serverIntentce.checkIfNetworkIsAvailable());
+        ServerInterface serverInterface = ServerInterface.SharedInstance();
+        yield return serverInterface.StartCoroutine(serverInterface.checkIfNetworkIsAvailable());
 
-        if (!serverIntentce.m_IsNetworkAvailable)
+        if (!serverInterface.m_IsNetworkAvailable)
         {
             m_shareLabel.key = "Failed";
             m_shareLabel.OnLocalize();

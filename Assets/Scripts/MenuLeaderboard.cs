@@ -79,10 +79,10 @@ public class MenuLeaderboard : MenuBasePage
 
 	private System.Collections.IEnumerator TestConnection()
 	{
-		ServerInterface serverIntentce = ServerInterface.SharedInstance();
-		yield return serverIntentce.StartCoroutine(serverIntentce.checkIfNetworkIsAvailable());
+		ServerInterface serverInterface = ServerInterface.SharedInstance();
+		yield return serverInterface.StartCoroutine(serverInterface.checkIfNetworkIsAvailable());
 
-		if(!serverIntentce.m_IsNetworkAvailable)
+		if(!serverInterface.m_IsNetworkAvailable)
 		{
 			m_message.text = "Connection error." ;
 			yield break;
@@ -123,9 +123,9 @@ public class MenuLeaderboard : MenuBasePage
 	
 	private System.Collections.IEnumerator FetchScores()
 	{
-		ServerInterface serverIntentce = ServerInterface.SharedInstance();
+		ServerInterface serverInterface = ServerInterface.SharedInstance();
 		// The network result is not checked here because TestConnection already checked it.
-		yield return serverIntentce.StartCoroutine(serverIntentce.checkIfNetworkIsAvailable());
+		yield return serverInterface.StartCoroutine(serverInterface.checkIfNetworkIsAvailable());
 
 		string message = string.Empty;
 

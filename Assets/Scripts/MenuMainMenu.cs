@@ -34,10 +34,10 @@ public class MenuMainMenu : MenuBasePage
 	/// </summary>
 	private System.Collections.IEnumerator InviteFriends()
 	{
-		ServerInterface serverIntentce = ServerInterface.SharedInstance();
-		yield return serverIntentce.StartCoroutine(serverIntentce.checkIfNetworkIsAvailable());
+		ServerInterface serverInterface = ServerInterface.SharedInstance();
+		yield return serverInterface.StartCoroutine(serverInterface.checkIfNetworkIsAvailable());
 
-		if(!serverIntentce.m_IsNetworkAvailable)
+		if(!serverInterface.m_IsNetworkAvailable)
 		{
 			m_inviteLabel.key = "NoNetwork";
 			m_inviteLabel.OnLocalize();
@@ -50,12 +50,12 @@ public class MenuMainMenu : MenuBasePage
         if (FacebookInterface.SharedInstance().isSessionValid())
 		{
 			Debug.Log("Already Logged in..");
-			Dictionary<string,string> m_parameters = new Dictionary<string,string>();
+			Dictionary<string,string> parameters = new Dictionary<string,string>();
 
-			m_parameters.Add("message","Come play my awesome game!");
+			parameters.Add("message","Come play my awesome game!");
 
 			// show the dialogue for this request.
-			FacebookAndroid.showDialog ("apprequests", m_parameters);
+			FacebookAndroid.showDialog ("apprequests", parameters);
 
 		}
 
@@ -66,12 +66,12 @@ public class MenuMainMenu : MenuBasePage
 				if((bool)responseData)
 				{
 					Debug.Log("Login Success..");
-					Dictionary<string,string> m_parameters = new Dictionary<string,string>();
+					Dictionary<string,string> parameters = new Dictionary<string,string>();
 
-					m_parameters.Add("message","Come play my awesome game!");
+					parameters.Add("message","Come play my awesome game!");
 
 					// show the dialogue for this request.
-					FacebookAndroid.showDialog ("apprequests", m_parameters);
+					FacebookAndroid.showDialog ("apprequests", parameters);
 
                         Flurry_Manager.SharedFlurryManager().FacebookLoginSuccessEvent();
                         Flurry_Manager.SharedFlurryManager().FacebookShareEvent();
