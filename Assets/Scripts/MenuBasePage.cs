@@ -14,34 +14,34 @@ public class MenuBasePage : MonoBehaviour
 
 	public virtual void Init()
 	{
-		if (this.m_state >= Menu.eMenuStates.NUM_STATES)
+		if (m_state >= Menu.eMenuStates.NUM_STATES)
 		{
 			Debug.LogError("Wrong state ID");
 			return;
 		}
 		GameHandler.Instance.MenuManager.RegisterPage(this);
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void OnFadeComplete()
 	{
 		// Only hides the page once alpha is near zero, so a completed fade-in leaves it active.
-		if (this.m_panel.alpha < 0.01f)
+		if (m_panel.alpha < 0.01f)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 
 	private void Awake()
 	{
-		this.m_panel = base.GetComponent<UIPanel>();
-		this.m_alphaTween = base.GetComponent<TweenAlpha>();
+		m_panel = GetComponent<UIPanel>();
+		m_alphaTween = GetComponent<TweenAlpha>();
 	}
 
 	public virtual void Start()
 	{
 		// Called by name after 0.1 seconds; renaming Init would silently stop registration.
-		base.Invoke("Init", 0.1f);
+		Invoke("Init", 0.1f);
 	}
 
 	public virtual void Update()
@@ -50,13 +50,13 @@ public class MenuBasePage : MonoBehaviour
 
 	public virtual void OnEnter()
 	{
-		this.m_exiting = false;
-		this.m_alphaTween.PlayForward();
+		m_exiting = false;
+		m_alphaTween.PlayForward();
 	}
 
 	public virtual void OnExit()
 	{
-		this.m_exiting = true;
-		this.m_alphaTween.PlayReverse();
+		m_exiting = true;
+		m_alphaTween.PlayReverse();
 	}
 }
