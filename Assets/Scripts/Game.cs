@@ -460,8 +460,7 @@ public class Game : MonoBehaviour
 	
 	public void AddEffect(Vector3 position, GameObject Prefab)
 	{
-		Vector3 _3dPosition = position;
-		GameObject effect = ObjectPoolManager.CreatePooled(Prefab,_3dPosition,Quaternion.identity);
+		GameObject effect = ObjectPoolManager.CreatePooled(Prefab,position,Quaternion.identity);
 		m_effect.Add(effect.GetComponent<VFX>());
 	}
 	public void BallThrown(VFX effect)

@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
         if (AdsInterface.SharedInstance() != null && AdsInterface.SharedInstance().m_levelTimings != null && m_loadedLevel.m_lvlNo <= AdsInterface.SharedInstance().m_levelTimings.Count)
         {
             Debug.Log("Level_No Before Send: " + m_loadedLevel.name);
-            GameHandler.Instance.GameStats.Timer = (float)AdsInterface.SharedInstance().m_levelTimings[m_loadedLevel.m_lvlNo - 1];
+            GameHandler.Instance.GameStats.Timer = AdsInterface.SharedInstance().m_levelTimings[m_loadedLevel.m_lvlNo - 1];
             Debug.Log("Level_No after Send: " + m_loadedLevel.m_lvlNo);
             m_loadedLevel.m_time = GameHandler.Instance.GameStats.Timer;
         }

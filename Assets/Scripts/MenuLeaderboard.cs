@@ -29,7 +29,7 @@ public class MenuLeaderboard : MenuBasePage
 	private bool m_isDefaultUser;
 	private eLB_TYPE m_currentList;
 	/// <summary>
-	/// This flag is never read in the code shown.
+	/// This flag is never read.
 	/// </summary>
 	private bool m_needToMakeRequest = true;
 
@@ -372,8 +372,7 @@ public class MenuLeaderboard : MenuBasePage
 		Dictionary<string, object> user = new Dictionary<string, object>();
 		FacebookUser loggedInUser = FacebookInterface.SharedInstance().loggedInUser;
 
-		string name = loggedInUser.m_name;
-		user["name"] = name;
+		user["name"] = loggedInUser.m_name;
 		user["rank"] = 0;
 		user["score"] = GameHandler.Instance.GameStats.HighestScore;
 

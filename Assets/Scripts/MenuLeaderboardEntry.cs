@@ -12,7 +12,7 @@ public class MenuLeaderboardEntry : MonoBehaviour
 	public void Set(int index, string playerName, string playerscore)
 	{
 		m_index.text = index.ToString();
-		m_name.text = playerName.ToString();
+		m_name.text = playerName;
 		m_score.text = playerscore;
 	}
 }
